@@ -20,8 +20,8 @@ namespace AppServer
             ServiceHost host = new ServiceHost(typeof(Servidor));
             host.AddServiceEndpoint(typeof(IKEdCrievWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + args[0] + "/");
             host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
-            // Mono accepts no new session past this throttle's sessions, 10 by default.
-            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 1000 });
+            // Mono accepts no new session past any of these limits (10 sessions and 16 calls or instances by default).
+            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 1000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 1000 });
             host.Open();
             Console.WriteLine("AppServer listo en 127.0.0.1:" + args[0]);
             Thread.Sleep(Timeout.Infinite);
