@@ -74,9 +74,11 @@ namespace KEdCrievBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // The wrapper is not kept; only its channel is. Calling this again replaces the
-            // channel without closing the previous one.
+            // The wrapper is not kept; only its channel is. Calling this again aborts the previous
+            // channel, once the new one is built, so that its session is released.
             ServiceWrapper<IKEdCrievWCF> consManager = new ServiceWrapper<IKEdCrievWCF>(valueA, valueB);
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = consManager.Channel;
         }
         #endregion
@@ -162,9 +164,8 @@ namespace KEdCrievBD
             try
             {
                 var valueReturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref FParams, ref OwnerData);
-                // Params is set back to "" after every successful call, so the caller never sees
-                // the parameters the server returned in FParams.
-                Params = "";
+                // Params is set to the parameters the server returned in FParams.
+                Params = FParams;
                 return valueReturn;
             }
             catch (FaultException ex)
@@ -175,7 +176,7 @@ namespace KEdCrievBD
             {
                 InicializaServer();
                 var valueReturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref FParams, ref OwnerData);
-                Params = "";
+                Params = FParams;
                 return valueReturn;
             }
 
@@ -183,7 +184,7 @@ namespace KEdCrievBD
             {
                 InicializaServer();
                 var valueReturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref FParams, ref OwnerData);
-                Params = "";
+                Params = FParams;
                 return valueReturn;
             }
             catch (Exception ex)
