@@ -77,13 +77,13 @@ namespace Tests
             Assert.Equal(new object[] { "", "entrada" }, salida);
             Assert.Equal("AS_DataRequest(\"prov\", [\"\"]) usuario=entrada", cliente.AS_DataRequest("prov", DBNull.Value));
 
-            // AS_GetRecords envuelve un valor suelto, envía "" por un CommandText nulo y deja Params en "".
+            // AS_GetRecords envuelve un valor suelto, envía "" por un CommandText nulo y deja en Params los parámetros que vuelven del servidor.
             object parametros = 5, owner = "o";
             int recs;
             Assert.Equal("AS_GetRecords(\"prov\", 0, 0, \"\", [5], \"o\") usuario=entrada",
                 cliente.AS_GetRecords("prov", 0, out recs, 0, null, ref parametros, ref owner));
             Assert.Equal(1, recs);
-            Assert.Equal("", parametros);
+            Assert.Equal(new object[] { 5 }, parametros);
             parametros = DBNull.Value;
             Assert.Contains("[\"\"]", (string)cliente.AS_GetRecords("prov", 0, out recs, 0, "c", ref parametros, ref owner));
 
