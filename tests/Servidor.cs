@@ -20,6 +20,12 @@ namespace Tests
         Process proceso;
         readonly List<string> lineas = new List<string>();
 
+        /// <summary>
+        /// Every client stays referenced to the end: a collected client ends its session, and Mono's host
+        /// may miss a connection that comes at that moment.
+        /// </summary>
+        public readonly List<KEdCriev> Clientes = new List<KEdCriev>();
+
         public Servidor()
         {
             TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
@@ -73,6 +79,7 @@ namespace Tests
         public KEdCriev Cliente(string usuario)
         {
             KEdCriev cliente = new KEdCriev();
+            Clientes.Add(cliente);
             cliente.Set_Appserver("127.0.0.1", Puerto);
             object salida;
             string error;

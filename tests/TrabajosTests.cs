@@ -20,6 +20,7 @@ namespace Tests
         public void SetAppserverConectaAlServidorOFalla()
         {
             KEdCriev cliente = new KEdCriev();
+            servidor.Clientes.Add(cliente);
             cliente.Set_Appserver("127.0.0.1", servidor.Puerto);
             object salida;
             Assert.Equal(1, cliente.Generic(new object[] { "conecta1" }, out salida));
@@ -31,6 +32,7 @@ namespace Tests
         public void ProgramLoginGuardaElUsuarioEnLaSesion()
         {
             KEdCriev cliente = new KEdCriev();
+            servidor.Clientes.Add(cliente);
             cliente.Set_Appserver("127.0.0.1", servidor.Puerto);
             object salida;
             string error;
