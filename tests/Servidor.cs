@@ -24,7 +24,7 @@ namespace Tests
         /// Every client stays referenced to the end: a collected client ends its session, and Mono's host
         /// may miss a connection that comes at that moment.
         /// </summary>
-        public readonly List<KEdCriev> Clientes = new List<KEdCriev>();
+        readonly List<KEdCriev> clientes = new List<KEdCriev>();
 
         public Servidor()
         {
@@ -75,12 +75,19 @@ namespace Tests
             return null;
         }
 
+        /// <summary>A KEdCriev connected as the COM client does it, before any login.</summary>
+        public KEdCriev Conectado()
+        {
+            KEdCriev cliente = new KEdCriev();
+            clientes.Add(cliente);
+            cliente.Set_Appserver("127.0.0.1", Puerto);
+            return cliente;
+        }
+
         /// <summary>A KEdCriev connected and logged in as the COM client does it.</summary>
         public KEdCriev Cliente(string usuario)
         {
-            KEdCriev cliente = new KEdCriev();
-            Clientes.Add(cliente);
-            cliente.Set_Appserver("127.0.0.1", Puerto);
+            KEdCriev cliente = Conectado();
             object salida;
             string error;
             Assert.Equal(0, cliente.ProgramLogin(new object[] { usuario }, out salida, out error));

@@ -19,9 +19,7 @@ namespace Tests
         [Fact]
         public void SetAppserverConectaAlServidorOFalla()
         {
-            KEdCriev cliente = new KEdCriev();
-            servidor.Clientes.Add(cliente);
-            cliente.Set_Appserver("127.0.0.1", servidor.Puerto);
+            KEdCriev cliente = servidor.Conectado();
             object salida;
             Assert.Equal(1, cliente.Generic(new object[] { "conecta1" }, out salida));
             Assert.Equal(new object[] { "conecta1", "" }, salida);
@@ -31,9 +29,7 @@ namespace Tests
         [Fact]
         public void ProgramLoginGuardaElUsuarioEnLaSesion()
         {
-            KEdCriev cliente = new KEdCriev();
-            servidor.Clientes.Add(cliente);
-            cliente.Set_Appserver("127.0.0.1", servidor.Puerto);
+            KEdCriev cliente = servidor.Conectado();
             object salida;
             string error;
             Assert.Equal(1, cliente.ProgramLogin(new object[] { "" }, out salida, out error));
