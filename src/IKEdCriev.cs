@@ -16,7 +16,7 @@ namespace KEdCrievBD
         /// <summary>
         /// Must be called before any other member, since all of them use the channel it creates.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStIpServidor, string pStPuerto);
 
         /// <summary>
         /// The input given here is kept and replayed when a call reconnects.

@@ -36,8 +36,8 @@ namespace KEdCrievBD
         /// Endpoint values from the last Set_Appserver call, kept so InicializaServer can rebuild
         /// the channel.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_IpServidor;
+        string g_Puerto;
 
         /// <summary>
         /// Text appended to the exception type name when a call is not retried after a timeout or
@@ -55,7 +55,7 @@ namespace KEdCrievBD
         {
             // A channel that has failed cannot be reused, so a new one is built from the stored
             // endpoint before logging in again.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_IpServidor, g_Puerto);
 
             // Only a login result of 1 aborts the retry. ProgramLogin returns 0 when the login
             // itself hits a connection or timeout error, so the caller's retry still runs on the
@@ -67,16 +67,16 @@ namespace KEdCrievBD
         /// <summary>
         /// Método que se encarga de inicializar el servidor utilizando la conexión de canal wcf
         /// </summary>
-        /// <param name="valueA">Ip Servidor</param>
-        /// <param name="valueB">Puerto</param>
-        public void Set_Appserver(string valueA, string valueB)
+        /// <param name="pStIpServidor">Ip Servidor</param>
+        /// <param name="pStPuerto">Puerto</param>
+        public void Set_Appserver(string pStIpServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_IpServidor = pStIpServidor;
+            g_Puerto = pStPuerto;
 
             // The wrapper is not kept; only its channel is. Calling this again aborts the previous
             // channel, once the new one is built, so that its session is released.
-            ServiceWrapper<IKEdCrievWCF> consManager = new ServiceWrapper<IKEdCrievWCF>(valueA, valueB);
+            ServiceWrapper<IKEdCrievWCF> consManager = new ServiceWrapper<IKEdCrievWCF>(pStIpServidor, pStPuerto);
             if (com != null)
                 ((IClientChannel)com).Abort();
             com = consManager.Channel;

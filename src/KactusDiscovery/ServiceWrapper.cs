@@ -9,17 +9,17 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// Canal abierto hacia net.tcp://valueA:valueB/
+        /// Canal abierto hacia net.tcp://pStIpServidor:pStPuerto/
         /// </summary>
         public T Channel { get; private set; }
 
-        /// <param name="valueA">Ip Servidor</param>
-        /// <param name="valueB">Puerto</param>
-        public ServiceWrapper(string valueA, string valueB)
+        /// <param name="pStIpServidor">Ip Servidor</param>
+        /// <param name="pStPuerto">Puerto</param>
+        public ServiceWrapper(string pStIpServidor, string pStPuerto)
         {
             // El contrato exige sesión; sin seguridad, ya que Mono no tiene seguridad Windows en net.tcp.
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-            EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/");
+            EndpointAddress address = new EndpointAddress("net.tcp://" + pStIpServidor + ":" + pStPuerto + "/");
 
             Channel = new ChannelFactory<T>(binding, address).CreateChannel();
         }
