@@ -378,7 +378,7 @@ namespace KEdCrievBD
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
-                p_txtError = ex.Message; ;
+                p_txtError = ex.Message;
                 return 0;
             }
             catch (Exception ex)
@@ -511,11 +511,8 @@ namespace KEdCrievBD
             try
             {
                 object[] FIN = (object[])pDataIN;
-                int FOUT;
 
-                FOUT = com.GenerarRMT(FIN);
-
-                return FOUT;
+                return com.GenerarRMT(FIN);
             }
             catch (FaultException ex)
             {
